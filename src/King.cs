@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class King : MonoBehaviour 
+{
+	public GameObject _kingWand;
+	
+	private float _kingSpeed = 0.8f;
+	
+	private void Update()
+	{
+		if(GameManager.Instance().state == GAMESTATE.END)
+		{
+			_kingWand.SetActive(false);
+			
+			GameObject hero = GameObject.FindGameObjectWithTag("Hero");
+			// The Hero-tagged object is a child; its parent carries the moving position.
+			GameObject heroTransform =  hero.transform.parent.gameObject;
+			float heroPos = heroTransform.transform.position.x;
+
+			Animator aniClip = GetComponent<Animator>();
+			aniClip.SetBool("KingWalk",true);
+			
+			float kingPosX = transform.position.x;
+			float kingPosY = transform.position.y;
+			float kingPosZ = transform.position.z;
+			
+			float _kingMove = _kingSpeed*Time.deltaTime;
+			
+			// Stops short of the hero by a fixed offset of 0.44 to the left; the king only ever
+			// walks right.
+			if(kingPosX >= heroPos - 0.13f - 0.31f)
+			{
+				aniClip.SetBool("KingWalk",false);
+				return;
+			}
+			else
+				transform.position = new Vector3(kingPosX + _kingMove, kingPosY, kingPosZ);				
+		}
+	}
+}
