@@ -97,7 +97,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    void Start()
+    void Awake()
     {
         if (_instance == null)
         {
@@ -107,7 +107,10 @@ public class GameManager : MonoBehaviour
         {
             Destroy(gameObject);
         }
+    }
 
+    void Start()
+    {
         state = GAMESTATE.READY;
 
         // Default Item Value Setting
