@@ -151,7 +151,7 @@ public class GameData : MonoBehaviour
         // AC Init (in New Update Version)
         if (_ACVar.Count <= 40)
         {
-            for (int i = 39; i < 46; i++ )
+            for (int i = 40; i < 46; i++ )
             {
                 AddACVar(i, false);
             }

@@ -336,11 +336,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Also called while the exit panel is open, it restores timeScale 1 behind the panel.
+    /// Not allowed after the stage ends or while the exit panel is open, so it cannot resume the game
+    /// behind the exit panel.
     /// </summary>
     public void GamePlay()
     {
-        if (StageManager.Instance().stageEnd )
+        if (StageManager.Instance().stageEnd || _exit )
         {
             return;
         }
@@ -390,13 +391,14 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reopens the upgrade panel if exit had hidden it; the remembered flag is never cleared here.
+    /// Reopens the upgrade panel if exit had hidden it, and forgets that it had.
     /// </summary>
     public void GameExitNo()
     {
         if(_currentPanelIsUpgrade)
         {
             _resultUpgradePanel.SetActive(true);
+            _currentPanelIsUpgrade = false;
         }
         
         _exitPanel.SetActive(false);

@@ -330,14 +330,12 @@ public class Monster : MonoBehaviour
 		float skillLevelRate = 2.1f * point;
 		float soldiersRate = 2.5f * point + soldierRate;
 
-		// Arguments four and five are passed as double score and double gage, opposite to the
-		// parameter names, so each lands in the other field.
 		MonsterItemSetup(
 			100f,
 			goldBarRate,
 			magneticRate,
-			doubleScoreRate,
 			doubleGageRate,
+			doubleScoreRate,
 			heroBarrierRate,
 			floorBarrierRate,
 			energyRate,

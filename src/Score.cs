@@ -30,8 +30,9 @@ public class Score : MonoBehaviour {
     /// </summary>
     public void ScoreUI(float number)
     {
-        string _score = number.ToString();
-        int _count = number.ToString().Length;
+        // Seven significant digits, as Unity's runtime printed a float: 1.3000001f reads "1.3".
+        string _score = number.ToString("G7");
+        int _count = number.ToString("G7").Length;
         if (_count == 1)
         {
             _score = "0" + _score;

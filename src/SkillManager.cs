@@ -80,24 +80,19 @@ public class SkillManager : MonoBehaviour {
         GameObject heroObj = hero.transform.parent.gameObject;
         GameObject[] monster = GameObject.FindGameObjectsWithTag("MonsterN");
         int monsterCount = GameManager.Instance().skillAttackTime;
-        if (monster.Length < GameData.Instance().skillAttackTime)
+        if (monster.Length < GameManager.Instance().skillAttackTime)
         {
             monsterCount = monster.Length;
         }
         Dictionary<int, int> dic = new Dictionary<int, int>();
-        // With no enemies, the coroutine stops here, so the gage reset and state restore below
-        // never run and charging stays locked.
-        if (monster.Length == 0)
-        {
-            yield break;
-        }
+        // With no enemies left there is no attack, but the gage reset and state restore below still run.
         for (int i = 0; i < monster.Length; i++)
         {
             dic.Add(i, i);
         }
         int[] monsterNumber = new int[monsterCount];
-        int from = dic[0];
-        int to = dic[monster.Length - 1];
+        int from = 0;
+        int to = monster.Length - 1;
         int key = 0;
         for (int i = 0; i < monsterCount; i++)
         {
