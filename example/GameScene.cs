@@ -279,7 +279,7 @@ public static class GameScene
         trampolineClass.score = scoreDisplay;
         trampolineClass.skillGage = gageDisplay;
         trampolineClass.energy = energy;
-        trampolineClass.floorBarrier = Obj("FloorBarrier", null, 0f, -2.3f, 4.8f, 0.1f, active: false);
+        trampolineClass.floorBarrier = Obj("Barrier_Floor", null, 0f, -2.3f, 4.8f, 0.1f, active: false);
         trampolineClass.floorBarrier.AddComponent<Barrier_Floor>();
 
         king.AddComponent<Animator>();
@@ -317,10 +317,10 @@ public static class GameScene
         GameObject root = Obj("Hero_01");
         root.transform.localScale = new Vector3(0.3f, 0.3f, 1f);
         root.AddComponent<HeroN>()._heroBall = Obj("HeroBall", root, active: false);
-        GameObject body = Obj("Hero", root, 0f, 0f, 0.16f, 0.16f, "Hero");
+        GameObject body = Obj("Hero", root, 0f, 0f, 0.3f, 0.3f, "Hero");
         body.AddComponent<Animator>();
         body.AddComponent<HeroAngleBoundary>();
-        HeroAniBoundary sword = Obj("HeroSword", root, 0f, 0f, 0.3f, 0.3f).AddComponent<HeroAniBoundary>();
+        HeroAniBoundary sword = Obj("HeroSword", root, 0f, 0f, 0.4f, 0.4f).AddComponent<HeroAniBoundary>();
         sword.heroSwordClip = Enumerable.Range(1, 3).Select(i => Clip("sword" + i)).ToArray();
         sword.heroAngleBoundary = body;
         return root;

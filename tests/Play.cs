@@ -39,6 +39,66 @@ public abstract class Play
     protected static T Get<T>() where T : Component => Engine.Components.OfType<T>().First();
     protected static string Text(string labelName) => Find(labelName).GetComponent<UILabel>().text;
 
+    protected const float F = GameScene.Frame;
+    protected static GameObject Hero => GameManager.Instance().heroClone;
+    protected static GameObject Trampoline => GameManager.Instance().trampoline;
+    protected static Monster[] Monsters => Engine.Components.OfType<Monster>().Where(m => m.gameObject.activeSelf).ToArray();
+
     /// <summary>Through the intro to the hero waiting on the trampoline.</summary>
     protected void Intro() => Wait(3.6f);
+
+    /// <summary>Play without a hero in the way: the intro, then START with the hero put aside.</summary>
+    protected void PlayWithoutHero()
+    {
+        Intro();
+        Hero.SetActive(false);
+        GameManager.Instance().state = GAMESTATE.START;
+    }
+
+    /// <summary>A monster's drop of that kind, let fall from (x, y).</summary>
+    protected static GameObject Drop(string tag, float x, float y = -1.9f)
+    {
+        GameObject item = Engine.Components.OfType<Item>().Select(i => i.gameObject).First(o => o.tag == tag && !o.activeSelf);
+        item.transform.position = new Vector3(x, y);
+        item.SetActive(true);
+        return item;
+    }
+
+    /// <summary>Each remaining hit as the hero gives it, waiting out the damage animations.</summary>
+    protected void Kill(Monster monster)
+    {
+        for (int hp = monster.healthPoint; hp > 0; hp--)
+        {
+            monster.HealthPointProcess();
+            Wait(0.25f);
+        }
+        Wait(0.6f);
+    }
+
+    protected void Launch()
+    {
+        Intro();
+        GameScene.Touch(0f);
+        Wait(F);
+        Input.Release();
+    }
+
+    /// <summary>The quickest end: a monster pushed into the death zone.</summary>
+    protected void EndStage()
+    {
+        Launch();
+        Monster monster = Monsters[0];
+        monster.transform.position = new Vector3(monster.transform.position.x, -1.1f);
+        Wait(F);
+    }
+
+    /// <summary>A Score display's four digit slots, left to right ("0120" for 1.2).</summary>
+    protected static string Digits(string display, int slots = 4) =>
+        string.Concat(Enumerable.Range(0, slots).Reverse().Select(i => Find(display + ".digit" + i).GetComponent<SpriteRenderer>().sprite?.name));
+
+    protected static void Put(GameObject go, float x, float y, float angle)
+    {
+        go.transform.position = new Vector3(x, y);
+        go.transform.eulerAngles = new Vector3(0f, 0f, angle);
+    }
 }
