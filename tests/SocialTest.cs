@@ -1,0 +1,22 @@
+using Xunit;
+
+public class SocialTest : Play
+{
+    [Fact]
+    public void LeaderboardAchievementsAndFacebookCarryTheGamesData()
+    {
+        Wait(F);
+        ScoreManager.Instance().ScoreProcess(1234f);
+        EndStage();
+        Click("Leaderboard");
+        Assert.Contains("[social] leaderboard YOUR_LEADERBOARD_ID: best score 1234\n", Screen);
+        Assert.False(Find("NewRanking").activeSelf);
+        Click("Achievement");
+        Assert.Contains("[social] achievements: ACHIEVEMENT_ID_28\n", Screen);
+        Click("PostingToMyFacebook");
+        Assert.Contains("[facebook] login\n", Screen);
+        Assert.True(Find("PostingButton2").activeSelf);
+        Click("ShowShareDialog");
+        Assert.Contains("name=My Best Score : 1234!!!", Screen);
+    }
+}
