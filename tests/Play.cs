@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,8 +20,11 @@ public abstract class Play
         Restart();
     }
 
+    /// <summary>A cold start, as a new run of the program: the scripts' singletons are forgotten too.</summary>
     protected void Restart(int seed = 1)
     {
+        foreach (System.Type type in typeof(GameManager).Assembly.GetTypes())
+            type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, null);
         Engine.Out = _screen;
         Engine.quit = false;
         Time.timeScale = 1f;

@@ -4,7 +4,7 @@ using Xunit;
 public class RestartTest : Play
 {
     [Fact]
-    public void RestartReloadsTheSceneWithSavedGoldAndSoundTurnedOff()
+    public void RestartReloadsTheSceneWithSavedGoldAndAColdStartKeepsSoundOff()
     {
         Launch();
         Click("SFXOFF");
@@ -20,7 +20,10 @@ public class RestartTest : Play
         Assert.Equal(GAMESTATE.READY, GameManager.Instance().state);
         Assert.False(Find("Result").activeSelf);
         Assert.Equal(2000, GameData.Instance().goldData);
+
         // A cold start with music and effects saved off mutes them before the match begins.
+        Restart();
+        Wait(F);
         Assert.DoesNotContain("[error]", Screen);
         Assert.Equal(0f, AudioMain.Instance().AudioVolume);
         Assert.Equal(0f, AudioManager.Instance().AudioVolume);
