@@ -58,10 +58,10 @@ public static class GameScene
     }
 
     // Fills every still empty UILabel field of a script with a new label named after the field.
-    static void Labels(object script, GameObject parent)
+    static void Labels(object script, Func<FieldInfo, GameObject> parent)
     {
         foreach (FieldInfo f in script.GetType().GetFields().Where(f => f.FieldType == typeof(UILabel) && f.GetValue(script) == null))
-            f.SetValue(script, Add<UILabel>(f.Name.TrimStart('_'), parent));
+            f.SetValue(script, Add<UILabel>(f.Name.TrimStart('_').Replace("Label", ""), parent(f)));
     }
 
     static Score ScoreDisplay(string name, GameObject parent)
@@ -189,8 +189,7 @@ public static class GameScene
 
         ScoreManager scoreManager = Add<ScoreManager>("ScoreManager");
         scoreManager.resultTotalGoldLabel = totalGold;
-        foreach (FieldInfo f in typeof(ScoreManager).GetFields().Where(f => f.FieldType == typeof(UILabel) && f.GetValue(scoreManager) == null))
-            f.SetValue(scoreManager, Add<UILabel>(f.Name.Replace("Label", ""), f.Name.StartsWith("result") ? resultScore : hud));
+        Labels(scoreManager, f => f.Name.StartsWith("result") ? resultScore : hud);
 
         SkillManager skillManager = Add<SkillManager>("SkillManager");
         skillManager.skillGage = Obj("SkillGage", hud);
@@ -299,7 +298,7 @@ public static class GameScene
         resultSystem._upgradeSuccess = Clip("upgradeSuccess");
         resultSystem._upgradeFail = Clip("upgradeFail");
         resultSystem._myGold = totalGold;
-        Labels(resultSystem, resultUpgrade);
+        Labels(resultSystem, f => resultUpgrade);
         // The nine upgrades' buy buttons, each comparing the total gold with its cost label
         foreach (FieldInfo f in typeof(ResultSystem).GetFields().Where(f => f.Name.EndsWith("Cost")))
         {
