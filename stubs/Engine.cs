@@ -80,11 +80,12 @@ namespace UnityEngine
 
         static void Wake(List<Component> list)
         {
-            foreach (MonoBehaviour b in list.OfType<MonoBehaviour>().ToList())
+            List<MonoBehaviour> behaviours = list.OfType<MonoBehaviour>().ToList();
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (!b.awoken && b.gameObject.activeInHierarchy) { b.awoken = true; Send(b, "Awake"); }
             }
-            foreach (MonoBehaviour b in list.OfType<MonoBehaviour>().ToList())
+            foreach (MonoBehaviour b in behaviours)
             {
                 if (b.enabled && b.gameObject.activeInHierarchy && !b.destroyed) Send(b, "OnEnable");
             }
