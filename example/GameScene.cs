@@ -130,7 +130,7 @@ public static class GameScene
         energy.count = Enumerable.Range(0, 3).Select(i => Digit("Energy.digit" + i, energy.gameObject)).ToArray();
         energy.energy = Obj("Energy.icon", energy.gameObject, active: false);
         energy.plus = Obj("Energy.plus", energy.gameObject, active: false);
-        Anim(energy.gameObject, 0.5f, "Energy_Effect");
+        Anim(energy.gameObject, 0.5f, "Energy_Effect").events["Energy_Effect"] = "EnergyReset";
 
         // Result screen: one label is the total gold everywhere it is named
         GameObject result = Obj("Result", active: false);
@@ -270,7 +270,7 @@ public static class GameScene
         magnet.AddComponent<ItemCheck>()._itemCheckImage = Add<ItemCheckImage>("MagnetRing", magnet, false).gameObject;
         ItemEffects itemEffects = Add<ItemEffects>("ItemEffect", trampoline);
         itemEffects.gameObject.AddComponent<SpriteRenderer>();
-        Anim(itemEffects.gameObject, 0.5f, "Item_Effect");
+        Anim(itemEffects.gameObject, 0.5f, "Item_Effect").events["Item_Effect"] = "ItemReset";
         itemEffects.levelUP = new Sprite("levelUP");
         itemEffects.gold = new Sprite("gold");
         itemEffects.goldBar = new Sprite("goldBar");

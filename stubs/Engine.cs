@@ -27,13 +27,12 @@ namespace UnityEngine
         static int _frame;
         static double _time;
 
-        class Routine
+        class Routine : Coroutine
         {
-            public MonoBehaviour owner;
+            public Behaviour owner;
             public IEnumerator body;
             public int frame;
             public double until;
-            public bool stopped;
         }
 
         public static IEnumerable<Component> Components => _components;
@@ -185,7 +184,7 @@ namespace UnityEngine
             StopRoutines();
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator body)
+        internal static Coroutine StartCoroutine(Behaviour owner, IEnumerator body)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
@@ -195,7 +194,7 @@ namespace UnityEngine
             var routine = new Routine { owner = owner, body = body };
             _routines.Add(routine);
             Resume(routine);
-            return new Coroutine();
+            return routine;
         }
 
         static void Resume(Routine r)

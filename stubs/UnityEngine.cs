@@ -274,7 +274,10 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public sealed class Coroutine : YieldInstruction { }
+    public class Coroutine : YieldInstruction
+    {
+        internal bool stopped;
+    }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
@@ -315,8 +318,24 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public Dictionary<string, float> clips = new Dictionary<string, float>();
+        // A clip's end event: the message sent to the object's scripts when the clip has played through.
+        public Dictionary<string, string> events = new Dictionary<string, string>();
         [NonSerialized] public string played;
-        public void Play(string animationName) => played = animationName;
+        [NonSerialized] Coroutine _ending;
+
+        // As in Unity, playing a clip that is still playing does not rewind it.
+        public void Play(string animationName)
+        {
+            played = animationName;
+            if (events.TryGetValue(animationName, out string message) && gameObject.activeInHierarchy && (_ending == null || _ending.stopped))
+                _ending = Engine.StartCoroutine(this, End(message, clips[animationName]));
+        }
+
+        System.Collections.IEnumerator End(string message, float length)
+        {
+            yield return new WaitForSeconds(length);
+            foreach (MonoBehaviour b in gameObject.components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, message);
+        }
         public AnimationState this[string clipName] => clips.TryGetValue(clipName, out float length) ? new AnimationState { length = length } : null;
     }
 

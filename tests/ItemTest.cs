@@ -16,6 +16,7 @@ public class ItemTest : Play
         Wait(0.3f);
         Assert.Equal("110", Text("gold"));
         Assert.Equal("Item_Effect", Find("ItemEffect").GetComponent<Animation>().played);
+        Assert.NotNull(Find("ItemEffect").GetComponent<SpriteRenderer>().sprite);
         Assert.True(game.GetMagneticUsing() && game.GetDoubleGageUsing() && game.GetDoubleScoreUsing());
         Assert.True(game.GetHeroBarrierUsing());
         Assert.True(game.GetFloorBarrierUsing());
@@ -35,6 +36,8 @@ public class ItemTest : Play
         Assert.False(Find("ScoreBonus.dot").activeSelf);
         Assert.False(Find("Barrier_Floor").activeSelf);
         Assert.True(game.GetMagneticUsing());
+        Assert.False(Find("Energy.icon").activeSelf || Find("Energy.plus").activeSelf);
+        Assert.Null(Find("ItemEffect").GetComponent<SpriteRenderer>().sprite);
 
         Drop("Gold", 2f, -1f);
         Wait(0.8f);
