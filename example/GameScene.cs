@@ -2,6 +2,7 @@
 // placeholders with a name and a length), and carries out the player's commands on it. The tests build
 // and drive the very same scene through this class.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -26,6 +27,22 @@ public static class GameScene
 
     /// <summary>Presses (or moves) the pointer at world x.</summary>
     public static void Touch(float x) => Input.Touch(Camera.main.WorldToScreenPoint(new Vector3(x, 0f)));
+
+    /// <summary>Prints where the things the player sees move are, in world units; runs no frame.</summary>
+    public static void Look()
+    {
+        string At(GameObject go, bool y = true) => "x " + go.transform.position.x.ToString("F2", CultureInfo.InvariantCulture) +
+            (y ? " y " + go.transform.position.y.ToString("F2", CultureInfo.InvariantCulture) : "");
+        GameObject hero = GameManager.Instance()?.heroClone;
+        if (hero != null && hero.activeInHierarchy)
+            Engine.Out.WriteLine("hero: " + At(hero) + " heading " + hero.transform.eulerAngles.z.ToString("F0", CultureInfo.InvariantCulture));
+        foreach (Component c in Engine.Components.Where(c => c.gameObject.activeInHierarchy))
+        {
+            if (c is Trampoline || c is King) Engine.Out.WriteLine(c.name.ToLowerInvariant() + ": " + At(c.gameObject, false));
+            else if (c is Monster || c is Cannon || c is Soldier) Engine.Out.WriteLine(c.name + ": " + At(c.gameObject));
+            else if (c is Item) Engine.Out.WriteLine("item " + c.gameObject.tag + ": " + At(c.gameObject));
+        }
+    }
 
     /// <summary>What the UI button wired to that method does: the public parameterless method of that name on the scene's scripts.</summary>
     public static bool Click(string method)

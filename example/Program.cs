@@ -12,7 +12,7 @@ public static class Program
         if (args.Length > 0 && int.TryParse(args[0], out int seed)) UnityEngine.Random.seed = seed;
         GameScene.Register();
         Engine.Load("2_Game");
-        Console.WriteLine("commands: wait S | touch X | release | key NAME | click METHOD | quit");
+        Console.WriteLine("commands: wait S | touch X | release | key NAME | click METHOD | look | quit");
 
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
@@ -25,9 +25,10 @@ public static class Program
             else if (words[0] == "wait" && number) GameScene.Wait(value);
             else if (words[0] == "touch" && number) GameScene.Touch(value);
             else if (words[0] == "release") Input.Release();
+            else if (words[0] == "look") GameScene.Look();
             else if (words[0] == "key" && Enum.TryParse(arg, out KeyCode key)) Input.Key(key);
             else if (words[0] == "click" && GameScene.Click(arg)) continue;
-            else Console.WriteLine("? " + line.Trim() + "   (wait S | touch X | release | key NAME | click METHOD | quit)");
+            else Console.WriteLine("? " + line.Trim() + "   (wait S | touch X | release | key NAME | click METHOD | look | quit)");
         }
     }
 }
