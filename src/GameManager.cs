@@ -403,7 +403,7 @@ public class GameManager : MonoBehaviour
         
         _exitPanel.SetActive(false);
         _exit = false;
-        Time.timeScale = 1f;
+        Time.timeScale = _textPause.activeSelf ? 0f : 1f;
     }
 
     public bool exit

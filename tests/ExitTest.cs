@@ -24,6 +24,12 @@ public class ExitTest : Play
         Assert.False(Find("ExitPanel").activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
+        Click("GamePause");
+        Escape();
+        Click("GameExitNo");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Find("TextPause").activeSelf);
+
         Escape();
         Click("GameExitYes");
         Assert.True(Engine.quit);
