@@ -119,7 +119,10 @@ public class Monster : MonoBehaviour
 		// still see the old value.
 		_healthPoint -= damage;
 		
-		StartCoroutine(MonsterDeadProcess());
+		// Overlapping hits each subtract here; only the one that brings health down from above zero
+		// starts the death process.
+		if(_healthPoint + damage > 0)
+			StartCoroutine(MonsterDeadProcess());
 	}
 	
 	private IEnumerator MonsterEye()
@@ -178,7 +181,8 @@ public class Monster : MonoBehaviour
 	
 	private IEnumerator MonsterDeadProcess()
 	{
-		// Entered after every hit; nothing happens unless health has reached zero.
+		// Entered after a hit that brought health down from above zero; nothing happens unless health
+		// has reached zero.
 		if(_healthPoint <= 0)
 		{
 			monster.animation.Play("Monster_Dead");

@@ -8,7 +8,7 @@ public class FightTest : Play
     public void HitsRemovePartsKillsScoreCountLinesChargeGageAndMonstersStepDown()
     {
         PlayWithoutHero();
-        Monster first = Monsters[0], second = Monsters[1], other = Monsters[2];
+        Monster first = Monsters[0], second = Monsters[1], other = Monsters[2], last = Monsters[3];
         float y = other.transform.position.y;
         first.HealthPointSetup(3);
         second.HealthPointSetup(3);
@@ -31,6 +31,13 @@ public class FightTest : Play
         Kill(second);
         Assert.Equal("330", Text("score"));
         Assert.Equal("2", Text("line"));
+
+        last.HealthPointSetup(2);
+        GameManager.Instance().SetDoubleGageItemCheck(true);
+        for (int hit = 0; hit < 3; hit++) last.HealthPointProcess();
+        Wait(1f);
+        Assert.Equal("3", Text("line"));
+        Assert.Equal("166", Text("gage"));
 
         Wait(10f);
         Assert.Equal(y - 0.27f, other.transform.position.y, 3);
