@@ -198,9 +198,10 @@ public class AchieveManager : MonoBehaviour
 		if(achieveID != 0)
 			Achievement(_achievement[achieveID], achieveGold);
 		
-		// Runs even when nothing matched, so flag 0 is set to true every time; flag 0 is never
-		// read by these checks.
-		GameData.Instance().SetACVar(achieveID, true);
+		// Signed out, no gold is paid, so the tier stays unclaimed. Signed in, this runs even when
+		// nothing matched, so flag 0 is set to true every time; flag 0 is never read by these checks.
+		if(Social.localUser.authenticated)
+			GameData.Instance().SetACVar(achieveID, true);
 		GameData.Instance().SaveData("achieveConfirmVariable");
 	}
 	
@@ -270,7 +271,8 @@ public class AchieveManager : MonoBehaviour
 		if(achieveID != 0)
 			Achievement(_achievement[achieveID], achieveGold);
 		
-		GameData.Instance().SetACVar(achieveID, true);
+		if(Social.localUser.authenticated)
+			GameData.Instance().SetACVar(achieveID, true);
 		GameData.Instance().SaveData("achieveConfirmVariable");
 	}
 	
@@ -326,7 +328,8 @@ public class AchieveManager : MonoBehaviour
 		if(achieveID != 0)
 			Achievement(_achievement[achieveID], achieveGold);
 		
-		GameData.Instance().SetACVar(achieveID, true);
+		if(Social.localUser.authenticated)
+			GameData.Instance().SetACVar(achieveID, true);
 		GameData.Instance().SaveData("achieveConfirmVariable");
 	}
 	
@@ -401,7 +404,8 @@ public class AchieveManager : MonoBehaviour
 		if(achieveID != 0)
 			Achievement(_achievement[achieveID], achieveGold);
 		
-		GameData.Instance().SetACVar(achieveID, true);
+		if(Social.localUser.authenticated)
+			GameData.Instance().SetACVar(achieveID, true);
 		GameData.Instance().SaveData("achieveConfirmVariable");
 	}
 
@@ -450,7 +454,8 @@ public class AchieveManager : MonoBehaviour
 		if(achieveID != 0)
 			Achievement(_achievement[achieveID], achieveGold);
 		
-		GameData.Instance().SetACVar(achieveID, true);
+		if(Social.localUser.authenticated)
+			GameData.Instance().SetACVar(achieveID, true);
 		GameData.Instance().SaveData("achieveConfirmVariable");
 	}
 }

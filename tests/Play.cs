@@ -29,6 +29,7 @@ public abstract class Play
         Engine.quit = false;
         Time.timeScale = 1f;
         Input.Release();
+        Social.localUser.authenticated = true;
         Social.achievements.Clear();
         Social.bestScores.Clear();
         UnityEngine.Random.seed = seed;

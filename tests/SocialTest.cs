@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 public class SocialTest : Play
@@ -18,5 +19,21 @@ public class SocialTest : Play
         Assert.True(Find("PostingButton2").activeSelf);
         Click("ShowShareDialog");
         Assert.Contains("name=My Best Score : 1234!!!", Screen);
+    }
+
+    [Fact]
+    public void AchievementReachedWhileSignedOutStaysUnclaimedUntilPaid()
+    {
+        Social.localUser.authenticated = false;
+        EndStage();
+        GameData.Instance().goldData = 1000;
+        Click("OpenUpgrade");
+        Wait(F);
+        Click("MagneticUpgrade");
+        Assert.DoesNotContain("[social] achievement", Screen);
+        Social.localUser.authenticated = true;
+        Click("MagneticUpgrade");
+        Assert.Contains("[social] achievement ACHIEVEMENT_ID_40 100%\n", Screen);
+        Assert.Equal(1000 - 120 - 240 + 1000, GameData.Instance().goldData);
     }
 }
