@@ -102,7 +102,8 @@ public static class GameScene
     {
         GameObject go = Obj(name, parent, active: false);
         go.AddComponent<Renderer>();
-        go.AddComponent<ParticleSystem>().duration = 0.5f;
+        ParticleSystem particle = go.AddComponent<ParticleSystem>();
+        particle.duration = particle.startLifetime = 0.5f;
         go.AddComponent<ParticleDestroies>();
         return go;
     }

@@ -5,8 +5,9 @@ public class ParticleDestroies : MonoBehaviour
 {
 	private IEnumerator ParticleOff()
 	{
-		// Disables the object after one cycle, so looping systems stop after their first duration.
-		float length = particleSystem.duration;
+		// Disables the object once the particles of one cycle have lived out their lifetime, so
+		// looping systems stop after their first duration.
+		float length = particleSystem.duration + particleSystem.startLifetime;
 		
 		yield return new WaitForSeconds(length);
 		

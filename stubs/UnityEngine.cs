@@ -360,6 +360,7 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 1f;
+        public float startLifetime = 1f;
         [NonSerialized] public bool isPlaying;
         public void Play() => isPlaying = true;
     }

@@ -19,6 +19,8 @@ public class FightTest : Play
         Assert.True(first.damageImage[0].activeSelf);
         Assert.False(first.damageImage[1].activeSelf);
         Assert.Equal("Monster_PartsDamage", first.damageImage[1].GetComponent<Animation>().played);
+        Wait(0.5f);
+        Assert.True(first.damageParticle.activeSelf);
         Kill(first);
         Assert.False(first.gameObject.activeSelf);
         Assert.Equal("150", Text("score"));
