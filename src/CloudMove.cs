@@ -17,7 +17,7 @@ public class CloudMove : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Restarts itself each frame; it stops once the object is disabled after passing x 3.7.
+	/// Restarts itself each frame; it stops once the object is destroyed after passing x 3.7.
 	/// </summary>
 	IEnumerator MovingCloud()
 	{
@@ -27,7 +27,7 @@ public class CloudMove : MonoBehaviour
 		
 		if(transform.position.x > 3.7f)
 		{
-			gameObject.SetActive(false);
+			Destroy(gameObject);
 		}
 		
 		yield return new WaitForEndOfFrame();

@@ -15,8 +15,7 @@ public class CloudTest : Play
         Wait(2f);
         Assert.True(cloud.transform.position.x > x);
         Wait(30f);
-        Assert.False(cloud.activeSelf);
-        Assert.Contains("[off] " + cloud.name + "\n", Screen);
-        Assert.True(Engine.Components.OfType<CloudMove>().Count() > 10);
+        Assert.True(cloud == null);
+        Assert.NotEmpty(Engine.Components.OfType<CloudMove>());
     }
 }
