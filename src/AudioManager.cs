@@ -88,7 +88,7 @@ public class AudioManager : MonoBehaviour
 	public void PlaySFX(AudioClip clip)
 	{	
 		//{ 12 이상 사운드가 플레이 되지 않음
-		if(_playingSound > _maxCount)
+		if(_playingSound >= _maxCount)
 		{
 			return;
 		}
