@@ -314,7 +314,7 @@ public class AchieveManager : MonoBehaviour
 			achieveID = 25;
 			achieveGold = 200000;		//鍛錬100時間
 		}
-		else if(GameData.Instance().totalTime >= 780000 && !GameData.Instance().GetACVar(26))
+		else if(GameData.Instance().totalTime >= 720000 && !GameData.Instance().GetACVar(26))
 		{
 			achieveID = 26;
 			achieveGold = 500000;		//鍛錬200時間
