@@ -31,6 +31,7 @@ public class Soldier : MonoBehaviour {
         if (GameManager.Instance().state == GAMESTATE.END)
         {
             SoldierDrop();
+            _soldierShoot = false;
         }
         if (this.transform.localPosition.y < 0.0f)
         {
