@@ -86,10 +86,11 @@ public class AdManager : MonoBehaviour
         {
             UnityEngine.Advertisements.ShowOptions moderator = new UnityEngine.Advertisements.ShowOptions();
             moderator.pause = true;
-            // The callback ignores the result value, so skipped or failed shows are paid the same.
+            // Only an ad watched to the end is paid; a skipped or failed show pays nothing.
             moderator.resultCallback = result =>
             {
-                StartCoroutine(GetAdsGold(_rewardGoldInt));
+                if (result == UnityEngine.Advertisements.ShowResult.Finished)
+                    StartCoroutine(GetAdsGold(_rewardGoldInt));
             };
             UnityEngine.Advertisements.Advertisement.Show(null, moderator);
         }
