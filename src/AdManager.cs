@@ -84,15 +84,15 @@ public class AdManager : MonoBehaviour
         // If no ad is ready the prompt closes and nothing is paid.
         if (UnityEngine.Advertisements.Advertisement.isReady())
         {
-            UnityEngine.Advertisements.ShowOptions moderator = new UnityEngine.Advertisements.ShowOptions();
-            moderator.pause = true;
+            UnityEngine.Advertisements.ShowOptions options = new UnityEngine.Advertisements.ShowOptions();
+            options.pause = true;
             // Only an ad watched to the end is paid; a skipped or failed show pays nothing.
-            moderator.resultCallback = result =>
+            options.resultCallback = result =>
             {
                 if (result == UnityEngine.Advertisements.ShowResult.Finished)
                     StartCoroutine(GetAdsGold(_rewardGoldInt));
             };
-            UnityEngine.Advertisements.Advertisement.Show(null, moderator);
+            UnityEngine.Advertisements.Advertisement.Show(null, options);
         }
     }
 
@@ -121,8 +121,8 @@ public class AdManager : MonoBehaviour
         obj.transform.position = new Vector3(0.0f, 0.175f, 0.0f);
         obj.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         //라벨 설정
-        UILabel _achieveLabel = obj.GetComponentInChildren<UILabel>();
-        _achieveLabel.text = "+ " + gold;
+        UILabel _goldLabel = obj.GetComponentInChildren<UILabel>();
+        _goldLabel.text = "+ " + gold;
         //시간 설정
         this._animation = obj.GetComponent<Animation>();
         _animation.Play("Achievement");

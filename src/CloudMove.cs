@@ -7,11 +7,11 @@ public class CloudMove : MonoBehaviour
 	
 	void Start ()
 	{
-		float pos = transform.localScale.x;
+		float scale = transform.localScale.x;
 		
-		float maxRange = Random.Range(1.23f, 1.27f);
+		float baseSpeed = Random.Range(1.23f, 1.27f);
 		// Speed is a random 1.23..1.27 minus the scale, so larger clouds move slower.
-		speed = maxRange - pos;
+		speed = baseSpeed - scale;
 		
 		StartCoroutine(MovingCloud());
 	}

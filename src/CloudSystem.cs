@@ -37,11 +37,11 @@ public class CloudSystem : MonoBehaviour
 	
 	private void LoadCloud(int MinRange, int MaxRange)
 	{
-		int path = Random.Range(MinRange, MaxRange);
+		int cloudNumber = Random.Range(MinRange, MaxRange);
 		
-		string pathResult = "Prefabs/2_Game/Cloud_0" + path;
-		GameObject cloudObject1 = Instantiate(Resources.Load(pathResult)) as GameObject;
-		cloudObject1.transform.parent = cloudObject.transform;
+		string pathResult = "Prefabs/2_Game/Cloud_0" + cloudNumber;
+		GameObject cloud = Instantiate(Resources.Load(pathResult)) as GameObject;
+		cloud.transform.parent = cloudObject.transform;
 		
 		float posY = Random.Range(0.5f, 0.6f);
 		// checkPos is -2..4, so y steps by about 0.5..0.6 from roughly -1.2 to 2.4.
@@ -49,10 +49,10 @@ public class CloudSystem : MonoBehaviour
 		cloudPosYResult = checkPos * posY;
 		
 		float posX = Random.Range(-3.6f, -3.2f);
-		cloudObject1.transform.localPosition = new Vector3(posX, cloudPosYResult, -1.0f);
+		cloud.transform.localPosition = new Vector3(posX, cloudPosYResult, -1.0f);
 		
-		Vector3 pos = cloudObject1.transform.localScale;
+		Vector3 scale = cloud.transform.localScale;
 		float changeValue = Random.Range(0.75f, 1.0f);
-		cloudObject1.transform.localScale = pos * changeValue;
+		cloud.transform.localScale = scale * changeValue;
 	}
 }

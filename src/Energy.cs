@@ -28,15 +28,15 @@ public class Energy : MonoBehaviour
     {
         string strNumber = number.ToString();
         int strCountNumber = number.ToString().Length;
-        int[] intAry = new int[strCountNumber];
+        int[] digits = new int[strCountNumber];
 
         for (int i = 0; i < strCountNumber; i++)
         {
             // Digits are read right to left, so slot 0 is the ones digit; for 125, slots 0,1,2 get
             // 5,2,1. A number with more than three digits, a decimal point or a minus sign has no
             // matching slot or digit.
-            intAry[i] = int.Parse(strNumber.Substring((strCountNumber - 1) - i, 1));
-            _countClass[i].NumberUI(intAry[i]);
+            digits[i] = int.Parse(strNumber.Substring((strCountNumber - 1) - i, 1));
+            _countClass[i].NumberUI(digits[i]);
         }
 
         energy.SetActive(true);

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Item : MonoBehaviour 
 {
 	private GameObject _trampoline;
-	private float _graviry;
+	private float _gravity;
 	private float _dropItemSpeed;
 	
 	private bool _magneticItemOn;
@@ -16,7 +16,7 @@ public class Item : MonoBehaviour
 	{
 		// Each drop gets its own random fall gravity; the magnet flag resets because items are
 		// pooled and re-enabled.
-		_graviry = Random.Range(1f, 1.7f);
+		_gravity = Random.Range(1f, 1.7f);
 		
 		_dropItemSpeed = Random.Range(3.5f, 5.5f);
 		
@@ -46,7 +46,7 @@ public class Item : MonoBehaviour
 		// Below -2.5 the item always falls, even under magnet or end-of-stage pulls.
 		if(transform.position.y <= -2.5)
 		{
-			rigidbody2D.gravityScale = _graviry;
+			rigidbody2D.gravityScale = _gravity;
 		}
 		else if(GameManager.Instance().GetTrampolineMove() == false || GameManager.Instance().state == GAMESTATE.END)
 		{
@@ -60,12 +60,12 @@ public class Item : MonoBehaviour
 		}
 		else
 		{
-			rigidbody2D.gravityScale = _graviry;
+			rigidbody2D.gravityScale = _gravity;
 		}
 
 	}
 	
-	private void MagneticSystem(GameObject destination,float upShoot)
+	private void MagneticSystem(GameObject destination,float rate)
 	{
 		Vector3 itemPos = transform.position;
 		Vector3 targetPos = destination.transform.position;
@@ -74,7 +74,7 @@ public class Item : MonoBehaviour
 		
 		// Lerp by deltaTime times rate eases in: at 60 fps and rate 6 each frame covers 10% of the
 		// remaining gap.
-		float _moveT = Time.deltaTime * upShoot;
+		float _moveT = Time.deltaTime * rate;
 		Vector3 _lerpPos = Vector3.Lerp(itemPos,targetPos,_moveT);
 		transform.position = _lerpPos;
 		

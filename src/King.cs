@@ -14,11 +14,11 @@ public class King : MonoBehaviour
 			
 			GameObject hero = GameObject.FindGameObjectWithTag("Hero");
 			// The Hero-tagged object is a child; its parent carries the moving position.
-			GameObject heroTransform =  hero.transform.parent.gameObject;
-			float heroPos = heroTransform.transform.position.x;
+			GameObject heroActor =  hero.transform.parent.gameObject;
+			float heroPos = heroActor.transform.position.x;
 
-			Animator aniClip = GetComponent<Animator>();
-			aniClip.SetBool("KingWalk",true);
+			Animator animator = GetComponent<Animator>();
+			animator.SetBool("KingWalk",true);
 			
 			float kingPosX = transform.position.x;
 			float kingPosY = transform.position.y;
@@ -30,7 +30,7 @@ public class King : MonoBehaviour
 			// walks right.
 			if(kingPosX >= heroPos - 0.13f - 0.31f)
 			{
-				aniClip.SetBool("KingWalk",false);
+				animator.SetBool("KingWalk",false);
 				return;
 			}
 			else

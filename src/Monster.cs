@@ -43,7 +43,7 @@ public class Monster : MonoBehaviour
 	private int _dropItemCount = 10;
 	
 	private float[] _rate;
-	private float[] _upSpeed;
+	private float[] _sideSpeed;
 	
 	/// <summary>
 	/// One hit: effects and sound, then removes damage-image parts from the top down before
@@ -168,8 +168,7 @@ public class Monster : MonoBehaviour
 			{
 				_moveTime = 3.0f;
 			}
-			YieldInstruction instruct = new WaitForSeconds(_moveTime);
-			yield return instruct;
+			yield return new WaitForSeconds(_moveTime);
 			
 			Vector3 pos = transform.position;
 			pos.y -= 0.27f;
@@ -197,12 +196,12 @@ public class Monster : MonoBehaviour
 			// One independent percentage roll per drop slot, so several items can drop from one
 			// kill.
 			_rate = new float[_dropItemCount];
-			_upSpeed = new float[_dropItemCount];
+			_sideSpeed = new float[_dropItemCount];
 			
 			for(int i = 0; i < _dropItemCount; i++)
 			{
 				_rate[i] = Random.Range(0f,100f);
-				_upSpeed[i] = Random.Range(0.2f,0.6f);
+				_sideSpeed[i] = Random.Range(0.2f,0.6f);
 			}
 			
 
@@ -210,59 +209,59 @@ public class Monster : MonoBehaviour
 			if(_rate[0] <= _goldRate)
 			{
 				if(_itemsClass.dropItems[0] != null)
-					ItemSetActive(_itemsClass.dropItems[0],_upSpeed[0], 0);
+					ItemSetActive(_itemsClass.dropItems[0],_sideSpeed[0], 0);
 			}
 			if(_rate[1] <= _goldbarRate)
 			{
 				if(_itemsClass.dropItems[1] != null)
-					ItemSetActive(_itemsClass.dropItems[1],_upSpeed[1], 1);
+					ItemSetActive(_itemsClass.dropItems[1],_sideSpeed[1], 1);
 
 			}
 			if(_rate[2] <= _magneticRate)
 			{
 				if(_itemsClass.dropItems[2] != null)
-					ItemSetActive(_itemsClass.dropItems[2],_upSpeed[2], 2);
+					ItemSetActive(_itemsClass.dropItems[2],_sideSpeed[2], 2);
 			}
 			if(_rate[3] <= _doubleGageRate)
 			{
 				if(_itemsClass.dropItems[3] != null)
-					ItemSetActive(_itemsClass.dropItems[3],_upSpeed[3], 3);
+					ItemSetActive(_itemsClass.dropItems[3],_sideSpeed[3], 3);
 				
 			}
 			if(_rate[4] <= _doubleScoreRate)
 			{
 				if(_itemsClass.dropItems[4] != null)
-					ItemSetActive(_itemsClass.dropItems[4],_upSpeed[4], 4);
+					ItemSetActive(_itemsClass.dropItems[4],_sideSpeed[4], 4);
 				
 			}
 			if(_rate[5] <= _heroBarrierRate)
 			{
 				if(_itemsClass.dropItems[5] != null)
-					ItemSetActive(_itemsClass.dropItems[5],_upSpeed[5], 5);
+					ItemSetActive(_itemsClass.dropItems[5],_sideSpeed[5], 5);
 				
 			}
 			if(_rate[6] <= _floorBarrierRate)
 			{
 				if(_itemsClass.dropItems[6] != null)
-					ItemSetActive(_itemsClass.dropItems[6],_upSpeed[6], 6);
+					ItemSetActive(_itemsClass.dropItems[6],_sideSpeed[6], 6);
 				
 			}
 			if(_rate[7] <= _energyRate)
 			{
 				if(_itemsClass.dropItems[7] != null)
-					ItemSetActive(_itemsClass.dropItems[7],_upSpeed[7], 7);
+					ItemSetActive(_itemsClass.dropItems[7],_sideSpeed[7], 7);
 				
 			}
 			if(_rate[8] <= _skillLevelRate)
 			{
 				if(_itemsClass.dropItems[8] != null)
-					ItemSetActive(_itemsClass.dropItems[8],_upSpeed[8], 8);
+					ItemSetActive(_itemsClass.dropItems[8],_sideSpeed[8], 8);
 				
 			}
 			if(_rate[9] <= _soldierRate)
 			{
 				if(_itemsClass.dropItems[9] != null)
-					ItemSetActive(_itemsClass.dropItems[9],_upSpeed[9], 9);
+					ItemSetActive(_itemsClass.dropItems[9],_sideSpeed[9], 9);
 			}
 			
 			// Score, stage count and skill gage are reported only after the death animation has
@@ -320,19 +319,19 @@ public class Monster : MonoBehaviour
 	{
 		_healthPoint = point;
 		
-		float barrierState = GameData.Instance().charBarrierLevel*0.05f;
+		float charBarrierRate = GameData.Instance().charBarrierLevel*0.05f;
 		float goldBarDropRate = GameData.Instance().goldBarDropRate + GameData.Instance().goldBarDropLevel*0.15f;
-		float soldierRate = GameData.Instance().soldierDropRate + GameData.Instance().soldierLevel*0.2f;
+		float soldierDropRate = GameData.Instance().soldierDropRate + GameData.Instance().soldierLevel*0.2f;
 		
 		float goldBarRate = 2.5f * point + goldBarDropRate;
 		float magneticRate = 3.0f * point;
 		float doubleScoreRate = 0.5f * point;
 		float doubleGageRate = 1.8f * point;
-		float heroBarrierRate = 0.5f * point + barrierState;
+		float heroBarrierRate = 0.5f * point + charBarrierRate;
 		float floorBarrierRate = 2.1f * point;
 		float energyRate = 3.1f * point;
 		float skillLevelRate = 2.1f * point;
-		float soldiersRate = 2.5f * point + soldierRate;
+		float soldierRate = 2.5f * point + soldierDropRate;
 
 		MonsterItemSetup(
 			100f,
@@ -344,7 +343,7 @@ public class Monster : MonoBehaviour
 			floorBarrierRate,
 			energyRate,
 			skillLevelRate,
-			soldiersRate);
+			soldierRate);
 		
 		MonsterImageSetup(point);
 		
@@ -390,19 +389,17 @@ public class Monster : MonoBehaviour
 	
 	
 	/// <summary>
-	/// posX is the horizontal speed range: drops fly up at 3.5 with a random sideways push within
-	/// plus or minus posX.
+	/// Drops fly up at 3.5 with a random sideways speed within plus or minus speedX.
 	/// </summary>
-	private void ItemSetActive(GameObject target, float posX, int number)
+	private void ItemSetActive(GameObject target, float speedX, int number)
 	{
-		Vector3 gameObj = gameObject.transform.position;
-		target.transform.position = gameObj;
+		target.transform.position = gameObject.transform.position;
 		target.SetActive(true);
 		target.transform.position = transform.position;
 		target.transform.parent = _items.transform;
 		
-		float _xRate = Random.Range(-posX,posX);
-		target.rigidbody2D.velocity = new Vector2(_xRate,3.5f);
+		float _xSpeed = Random.Range(-speedX,speedX);
+		target.rigidbody2D.velocity = new Vector2(_xSpeed,3.5f);
 		
 		_itemActive = true;
 

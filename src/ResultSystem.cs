@@ -54,7 +54,7 @@ public class ResultSystem : MonoBehaviour {
     public UILabel _charBarrierTime;		// 증가시간
     public UILabel _charBarrierCost;		// 비용	
     
-	private int _itemNumber;
+	private int _itemLayer;
 	
 	/// <summary>
 	/// Resets timeScale to 1 before loading, so a scene left paused or slowed does not carry into
@@ -78,7 +78,7 @@ public class ResultSystem : MonoBehaviour {
 	}
     
 	void Start () {		
-        _itemNumber = LayerMask.NameToLayer("Item");		
+        _itemLayer = LayerMask.NameToLayer("Item");		
 	}	
 
     /// <summary>
@@ -92,7 +92,7 @@ public class ResultSystem : MonoBehaviour {
             StageManager.Instance().StageEndProcess(_stageEnd);  
             EndSetupText();
         }
-        if (other.gameObject.layer == _itemNumber)
+        if (other.gameObject.layer == _itemLayer)
         {
             other.gameObject.SetActive(false);
         }

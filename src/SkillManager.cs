@@ -17,7 +17,7 @@ public class SkillManager : MonoBehaviour {
 
     private SkillEffect skillEffectClass;
     private GameObject hero;
-    private SpriteRenderer srd;
+    private SpriteRenderer heroSpriteRenderer;
     private bool canChargeSkillGage = true;
 
     // ---------Hero Change---------
@@ -164,9 +164,9 @@ public class SkillManager : MonoBehaviour {
         
         HeroSpriteSet();
         
-        srd = skillEffectClass.skillEffect2.GetComponent<SpriteRenderer>();
+        heroSpriteRenderer = skillEffectClass.skillEffect2.GetComponent<SpriteRenderer>();
         int _heroNumber = 1;
-        srd.sprite = heroSpriteDic[_heroNumber];
+        heroSpriteRenderer.sprite = heroSpriteDic[_heroNumber];
 	}
 
     private void HeroSpriteSet()
@@ -187,9 +187,9 @@ public class SkillManager : MonoBehaviour {
         }
         ScoreManager.Instance().GageProcess(point);
 
-        float _karma = point * 0.4f;
+        float _gageFill = point * 0.4f;
         Vector3 _scale = skillGage.transform.localScale;
-        if (_scale.x + _karma >= 377.0f)
+        if (_scale.x + _gageFill >= 377.0f)
         {
             skillGageLabel.SetActive(true);
             skillLevel.SetActive(false);
@@ -199,7 +199,7 @@ public class SkillManager : MonoBehaviour {
         }
         else
         {
-            _scale.x += _karma;
+            _scale.x += _gageFill;
         }
         skillGage.transform.localScale = _scale;
     }

@@ -58,17 +58,17 @@ public class Soldier : MonoBehaviour {
         }
         if (other.CompareTag("WallHorizontal"))
         {
-            Vector3 monsterEulerAngle = this.transform.eulerAngles;
+            Vector3 soldierEulerAngle = this.transform.eulerAngles;
             // For horizontal walls, z becomes 180 - z, so 30 degrees becomes 150.
-            monsterEulerAngle.z = 180 - monsterEulerAngle.z;
-            this.transform.eulerAngles = monsterEulerAngle;
+            soldierEulerAngle.z = 180 - soldierEulerAngle.z;
+            this.transform.eulerAngles = soldierEulerAngle;
         }
         else if (other.CompareTag("WallVertical"))
         {
-            Vector3 monsterEulerAngle = this.transform.eulerAngles;
+            Vector3 soldierEulerAngle = this.transform.eulerAngles;
             // For vertical walls, z becomes 360 - z, so 30 degrees becomes 330.
-            monsterEulerAngle.z = 360 - monsterEulerAngle.z;
-            this.transform.eulerAngles = monsterEulerAngle;
+            soldierEulerAngle.z = 360 - soldierEulerAngle.z;
+            this.transform.eulerAngles = soldierEulerAngle;
         }
         else if (other.CompareTag("MonsterN"))
         {
@@ -88,8 +88,8 @@ public class Soldier : MonoBehaviour {
         this.transform.eulerAngles = Vector3.zero;
         this.collider2D.enabled = false;
         _animator.SetBool("SoldierDrop", true);
-        float _dropSpeed = Random.Range(0.7f, 1.2f);
-        this.rigidbody2D.gravityScale = _dropSpeed;
+        float _dropGravity = Random.Range(0.7f, 1.2f);
+        this.rigidbody2D.gravityScale = _dropGravity;
     }
 
     /// <summary>

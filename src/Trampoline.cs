@@ -13,11 +13,11 @@ public class Trampoline : MonoBehaviour
 
     // Half the space between the side walls less half the trampoline's width.
     private float _moveLimit = 1.8f;
-    private int _itemNumber;
+    private int _itemLayer;
 
     void Start()
     {
-        _itemNumber = LayerMask.NameToLayer("Item");
+        _itemLayer = LayerMask.NameToLayer("Item");
     }
 
     void Update()
@@ -51,7 +51,7 @@ public class Trampoline : MonoBehaviour
     /// </summary>
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.layer != _itemNumber)
+        if (other.gameObject.layer != _itemLayer)
         {
             return;
         }
